@@ -37,9 +37,9 @@ namespace KNmTelnotiaWCF
 
         private static string Text(object value)
         {
-            var array = value as Array;
             if (value == null)
                 return "null";
+            var array = value as Array;
             return array == null ? Convert.ToString(value) : "{" + string.Join(", ", array.Cast<object>().Select(Text)) + "}";
         }
 
