@@ -6,8 +6,8 @@ using KNmTelnotiaBD;
 using KNmTelnotiaWCF;
 
 /// <summary>
-/// Hosts the stand-in's service on a free loopback port and gives a KNmTelnotia that is
-/// connected and logged in, as the COM client leaves it.
+/// Hosts the stand-in's service on a free loopback port and gives a KNmTelnotia on which
+/// Set_Appserver has run, as the COM client starts; the tests log in through Login.
 /// </summary>
 public abstract class ServerTests : IDisposable
 {
