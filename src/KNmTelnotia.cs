@@ -16,7 +16,7 @@ namespace KNmTelnotiaBD
     {
         /// <summary>
         /// Replaced whole by each Set_Appserver call, including the calls made during reconnection;
-        /// the earlier channel is not closed here.
+        /// the earlier channel is aborted first.
         /// </summary>
         private ServiceReference.IKNmTelnotiaWCF com = null;
         /// <summary>
@@ -44,8 +44,9 @@ namespace KNmTelnotiaBD
         }
 
         /// <summary>
-        /// Forwards an update delta. On a communication loss or timeout it reconnects once and
-        /// repeats the call; a failure in the repeat escapes unwrapped from the catch block.
+        /// Forwards an update delta. On a communication loss it reconnects once and repeats the
+        /// call; a failure in the repeat escapes unwrapped from the catch block. A timeout is
+        /// reported with the inactivity message, as the server may already have applied the delta.
         /// </summary>
         public object AS_ApplyUpdates(
             System.String ProviderName, 
@@ -101,20 +102,7 @@ namespace KNmTelnotiaBD
             }
             catch (TimeoutException te)
             {
-                InicializaServer();
-
-                resUpdate = com.AS_ApplyUpdates(
-                    ProviderName,
-                    Delta,                    
-                    MaxErrors,
-                    out ErrorCount,
-                    ref OwnerData
-                );
-
-                if (resUpdate == null)
-                    return DBNull.Value;
-                else
-                    return resUpdate;
+                throw new COMException(te.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -606,9 +594,10 @@ namespace KNmTelnotiaBD
         }
 
         /// <summary>
-        /// Reconnects and repeats once on a communication loss or timeout. The input is cast again
-        /// inside each handler because the compiler does not treat the first assignment as definite
-        /// there.
+        /// Reconnects and repeats once on a communication loss; a timeout is reported with the
+        /// inactivity message, as the server may already have run the statement. The input is cast
+        /// again in the handler because the compiler does not treat the first assignment as
+        /// definite there.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -640,14 +629,7 @@ namespace KNmTelnotiaBD
             }
             catch (TimeoutException te)
             {
-                InicializaServer();
-
-                p_data_in = (object[])pDataIN;
-                int iRes = com.EjecutarSQL(p_data_in, out p_data_out, out pStError);
-
-                pDataOUT = p_data_out;
-
-                return iRes;
+                throw new COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {
@@ -674,6 +656,9 @@ namespace KNmTelnotiaBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+
+            if (com != null)
+                ((IClientChannel)com).Abort();
 
             //Instancia del servidor mediante el KactusDiscovery
             com = new ServiceWrapper<ServiceReference.IKNmTelnotiaWCF>(valueA, valueB).Channel;

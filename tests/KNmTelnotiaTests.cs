@@ -89,25 +89,23 @@ public class ReconnectTests : ServerTests
     public ReconnectTests() { Login(); }
 
     [Fact]
-    public void GetRecordsAndEjecutarSQLReconnectAndLogInAgain()
+    public void GetRecordsReconnectsAndLogsInAgain()
     {
         RestartServer();
         int recsOut;
         object parameters = "p", ownerData = null;
         Assert.Equal("Empleados C {p}", Client.AS_GetRecords("Empleados", -1, out recsOut, 0, "C", ref parameters, ref ownerData));
-
-        RestartServer();
-        object dataOut;
-        string error;
-        Assert.Equal(0, Client.EjecutarSQL(new object[] { "UPDATE" }, out dataOut, out error));
-        Assert.Equal(new object[] { "UPDATE" }, (object[])dataOut);
     }
 
     [Fact]
-    public void MembersThatDoNotReconnectThrow()
+    public void MembersThatDoNotRepeatAfterATimeoutThrow()
     {
         object parameters = "p", ownerData = null, dataOut;
+        int errorCount;
+        string error;
         foreach (Action call in new Action[] {
+            () => Client.AS_ApplyUpdates("Empleados", new byte[] { 1 }, -1, out errorCount, ref ownerData),
+            () => Client.EjecutarSQL(new object[] { "UPDATE" }, out dataOut, out error),
             () => Client.AS_Execute("Empleados", "C", ref parameters, ref ownerData),
             () => Client.Generic(new object[] { "a" }, out dataOut),
             () => Client.BuscarFechaServidor() })
