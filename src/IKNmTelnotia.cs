@@ -13,7 +13,7 @@ namespace KNmTelnotiaBD
         /// Must be called first: it creates the service channel and records the values used to
         /// reconnect.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string address, string serviceName);
         int ProgramLogin(
                 object p_data_in,
                 out object p_data_out,

@@ -30,8 +30,8 @@ namespace KNmTelnotiaBD
         /// Constructor arguments for the service wrapper, saved so a reconnect rebuilds the channel
         /// with the same values.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_serviceName;
 
         /// <summary>
         /// Text shown to the user when the channel is lost or times out on calls that report
@@ -643,7 +643,7 @@ namespace KNmTelnotiaBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_serviceName);
 
             // ProgramLogin swallows connection errors and returns 0, so a login that fails for
             // that reason does not throw here, and the caller's repeat then runs on the new
@@ -652,16 +652,16 @@ namespace KNmTelnotiaBD
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_address = address;
+            g_serviceName = serviceName;
 
             if (com != null)
                 ((IClientChannel)com).Abort();
 
             //Instancia del servidor mediante el KactusDiscovery
-            com = new ServiceWrapper<ServiceReference.IKNmTelnotiaWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IKNmTelnotiaWCF>(address, serviceName).Channel;
         }
 
         /// <summary>
