@@ -127,8 +127,8 @@ namespace KNmTelnotiaBD
             if (CommandText == null)
                 CommandText = "";
 
-            // DBNull is replaced by "" so the wrapped element can be serialised; it ends up as {
-            // "" }.
+            // DBNull is replaced by "" so the wrapped element can be serialised; it ends up
+            // as { "" }.
             if (Params is DBNull)
                 Params = "";
 
